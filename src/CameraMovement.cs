@@ -59,6 +59,8 @@ public class CameraMovement : MonoBehaviour
                 transform.localPosition += transform.right * Time.deltaTime * horizontalSpeed;
             }
         }
+        if (zoomIn) ChangeZoom(zoomSpeed);
+        if (zoomOut) ChangeZoom(-zoomSpeed);
     }
 
     // Horizontal move function
@@ -68,6 +70,8 @@ public class CameraMovement : MonoBehaviour
         speed *= Time.deltaTime * horizontalSpeed; // Set speed with time and global speed values
 
         posX += speed; // Increase horizontal value
+        posX = Mathf.Clamp01(posX);
+        tr.position = new Vector3(Mathf.Lerp(limitXL, limitXR, posX), tr.position.y, tr.position.z); // Move between the limits
     }
 
     // Zoom function
@@ -107,6 +111,9 @@ public class CameraMovement : MonoBehaviour
                 posZ = 0;
             }
         }
+        // Stand at posZ between the current zoom point and the next, keeping x.
+        Vector3 zoomPosition = Vector3.Lerp(zoomPoints[currentZoomPoint].position, zoomPoints[currentZoomPoint + 1].position, posZ);
+        tr.position = new Vector3(tr.position.x, zoomPosition.y, zoomPosition.z);
     }
 
     /// <summary>

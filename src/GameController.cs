@@ -395,7 +395,7 @@ public partial class GameController : MonoBehaviour
 
     public void Win(bool outOfTime = false)
     {
-        winPanel.SetTexts(false);
+        winPanel.SetTexts(outOfTime);
     }
 
     public void HoodClosing()

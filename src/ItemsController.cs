@@ -31,6 +31,7 @@ public class ItemsController : MonoBehaviour
     {
         for (int i = 0; i < items.Length; i++)
         {
+            if (items[i]) Destroy(items[i].gameObject);
         }
     }
 

@@ -16,9 +16,15 @@ public class RCC_DashboardColors : MonoBehaviour {
     public Color hudColor = Color.white;
 
     private void Start() {
+        hudColor_R.value = hudColor.r;
+        hudColor_G.value = hudColor.g;
+        hudColor_B.value = hudColor.b;
     }
 
     private void Update() {
+        hudColor = new Color(hudColor_R.value, hudColor_G.value, hudColor_B.value, hudColor.a);
+        foreach (Image image in huds)
+            image.color = hudColor;
     }
 
 }

@@ -12,5 +12,7 @@ public class ScrollUI : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+        Material mat = GetComponent<Image>().material;
+        mat.SetTextureOffset("_MainTex", mat.mainTextureOffset - Vector2.right * speed * Time.deltaTime);
     }
 }

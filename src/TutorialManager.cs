@@ -16,7 +16,7 @@ public class TutorialManager : MonoBehaviour {
     public Text taskText;
 
     void Start () {
-
+        NextStep();
     }
     /// <summary>
     /// Continue to next step and clear the current one. When no next step - complete mission

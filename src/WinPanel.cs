@@ -32,7 +32,7 @@ public class WinPanel : MonoBehaviour {
 
         for (int i = 0; i < MissionController.Instance.goodItems.Count; i++)
         {
-            if (MissionController.Instance.goodItems[i].myLastPlace.placeType == ItemPlace.PlaceTypes.car)
+            if (MissionController.Instance.goodItems[i].myLastPlace.placeType == ItemPlace.PlaceType.insideCar)
                 partsPlaced++;
         }
         // The denominator is never below 1, so difficulty 0 displays "/1".
@@ -42,7 +42,7 @@ public class WinPanel : MonoBehaviour {
 
         for (int i = 0; i < ItemPlacesController.Instance.allItemPlaces.Count; i++)
         {
-            if (ItemPlacesController.Instance.allItemPlaces[i].placeType == ItemPlace.PlaceTypes.car)
+            if (ItemPlacesController.Instance.allItemPlaces[i].placeType == ItemPlace.PlaceType.insideCar)
             {
                 // если на этом месте нет детали или она сломана
 				if (!ItemPlacesController.Instance.allItemPlaces[i].item || ItemPlacesController.Instance.allItemPlaces[i].item.isCorrupted) {

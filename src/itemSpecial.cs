@@ -41,6 +41,10 @@ public class itemSpecial : Item
         if(!isPlaced && Quaternion.Dot(transform.rotation, myLastPlace.transform.rotation) > 0.99f)
         {
             isPlaced = true;
+            if(!isOpen)
+            {
+                GameController.Instance.HoodClosing();
+            }
         }
     }
 
