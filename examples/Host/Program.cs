@@ -19,7 +19,14 @@ public static class Program
         string line;
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
         {
-            if (!Commands.Run(line, Console.Out)) break;
+            try
+            {
+                if (!Commands.Run(line, Console.Out)) break;
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("error: " + e.Message);
+            }
         }
         return 0;
     }
@@ -67,7 +74,7 @@ public static class Commands
                 Input.SetKey(Key(words[1]), words[0] == "hold");
                 break;
             case "axis":
-                Input.SetAxis(words[1], float.Parse(words[2]));
+                Input.SetAxis(string.Join(" ", words[1..^1]), float.Parse(words[^1]));
                 break;
             case "call":
                 Call(Find(words[1]), words[2], arg(3));
@@ -123,7 +130,7 @@ public static class Commands
     /// <summary>What the screen would show.</summary>
     public static void Show(TextWriter output)
     {
-        output.WriteLine($"scene {EngineLoop.ActiveScene} | time scale {Time.timeScale} | money {PlayerPrefs.GetInt("money")} | cursor {(Cursor.current ? Cursor.current.name : "none")}");
+        output.WriteLine($"scene {EngineLoop.ActiveScene} | time scale {Time.timeScale} | money {PlayerPrefs.GetInt("money")} | cursor {(Cursor.current ? Cursor.current.name : "none")} | field of view {Camera.main.fieldOfView:F0}");
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
             output.WriteLine($"  {text.name}: {text.text.Replace("\n", " | ")}");
