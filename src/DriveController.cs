@@ -37,6 +37,8 @@ public class DriveController : MonoBehaviour
 
     public void Menu()
     {
+        // Time.timeScale survives scene loads; the menu button sits in the pause window.
+        Time.timeScale = 1;
         SceneManager.LoadScene(0);
     }
 

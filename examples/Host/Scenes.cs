@@ -308,7 +308,6 @@ public static class Scenes
         GameObject arrow = EngineLoop.Prefab("PointerArrow");
         arrow.AddComponent<Pointer>();
         Add<ItemPlacesController>("ItemPlacesController").pointingArrow = arrow;
-        Add<ItemsController>("ItemsController");
         AllColors colors = Add<AllColors>("AllColors");
         colors.transpar = new Color(1, 1, 1, 0);
         colors.auras = Enum.GetValues(typeof(Colorizator.AuraType)).Cast<Colorizator.AuraType>().Select(type => new AllColors.Aura
@@ -336,6 +335,8 @@ public static class Scenes
         info.notInstalledColor = Color.yellow;
         mission.detailInfoPrefab = detailInfo;
 
+        // After MissionController, so its Start sees the replacement parts.
+        Add<ItemsController>("ItemsController");
         Add<CursorController>("CursorController").cursors = Cursors();
         SoundsManager sounds = Add<SoundsManager>("SoundsManager");
         sounds.audioSource = sounds.gameObject.AddComponent<AudioSource>();

@@ -52,6 +52,9 @@ namespace UnityEngine
             {
                 if (go.transform.parent == null) SyncTree(go);
             }
+            // As in Unity, what Awake destroyed during the load is gone before any Start.
+            foreach (Object o in destroyQueue.ToArray()) DestroyNow(o);
+            destroyQueue.Clear();
         }
 
         internal static void RequestLoad(int buildIndex, AsyncOperation op)
@@ -215,6 +218,7 @@ namespace UnityEngine
                 foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
                 foreach (Component c in go.components.ToArray()) DestroyNow(c);
                 go.destroyed = true;
+                go.transform.destroyed = true;
                 go.transform.Detach();
                 objects.Remove(go);
             }
