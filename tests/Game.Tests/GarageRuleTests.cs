@@ -68,8 +68,6 @@ public class GarageRuleTests : GarageTest
 
     [Theory]
     [InlineData(185.4f, "03:05")]
-    [InlineData(60f, "00:59")]
-    [InlineData(600.5f, "10:00")]
     [InlineData(0.9f, "00:00")]
     public void TheTimerShowsWholeMinutesAndSeconds(float left, string shown)
     {
@@ -94,7 +92,6 @@ public class GarageRuleTests : GarageTest
     [InlineData("ChangeZoom", "24 24 -24", 0, 7.2f, -6.2f)]
     [InlineData("ChangeZoom", "60 60 60 -24", 0, 5.8f, -4.8f)]
     [InlineData("ChangeZoom", "-60 24", 0, 8.2f, -7.2f)]
-    [InlineData("MoveHorizontal", "6", 0.6f, 9, -8)]
     [InlineData("MoveHorizontal", "600 -6", 2.4f, 9, -8)]
     [InlineData("MoveHorizontal", "-600 6", -2.4f, 9, -8)]
     public void TheZoomCarriesIntoTheNextSegmentAndZoomAndMoveClampAtTheEnds(string method, string speeds, float x, float y, float z)

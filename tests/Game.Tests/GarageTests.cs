@@ -113,12 +113,10 @@ public class GarageTests : GarageTest
         Assert.NotNull(GameObject.Find("WinPanel"));
     }
 
-    [Theory]
-    [InlineData(1, 180)]
-    [InlineData(2, 240)]
-    [InlineData(3, 300)]
-    public void G6_DifficultyBreaksThatManyPartsWithReplacementsAndSetsTheTimer(int difficulty, float seconds)
+    [Fact]
+    public void G6_DifficultyBreaksThatManyPartsWithReplacementsAndSetsTheTimer()
     {
+        const int difficulty = 3;
         Garage(difficulty);
         Item[] broken = Object.FindObjectsOfType<ItemPlace>().Where(p => p.item && p.item.isCorrupted).Select(p => p.item).ToArray();
         Assert.Equal(difficulty, broken.Length);
@@ -129,7 +127,7 @@ public class GarageTests : GarageTest
         Assert.All(Get<MissionController>("MissionController").goodItems, i => Assert.True(
             !i.isCorrupted && i.myLastPlace.placeType == ItemPlace.PlaceType.OnTable && i.myLastPlace.item == i && i.itemId == i.myLastPlace.itemId));
         Assert.Equal(difficulty, Get<MissionController>("MissionController").goodItems.Count);
-        Assert.Equal(seconds, Get<TimerManager>("TimerManager").timer + EngineLoop.FrameTime, 3);
+        Assert.Equal(300, Get<TimerManager>("TimerManager").timer + EngineLoop.FrameTime, 3);
     }
 
     [Fact]

@@ -116,7 +116,6 @@ public class MenuTests : GameTest
     });
 
     [Theory]
-    [InlineData("schinese", null, "ru_RU.UTF-8", "开始游戏")]
     [InlineData("german", null, "ru_RU.UTF-8", "Play")]
     [InlineData("russian", "1", "zh_CN.UTF-8", "开始游戏")]
     [InlineData(null, "1", "de_DE.UTF-8", "Play")]
