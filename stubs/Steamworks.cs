@@ -20,7 +20,7 @@ namespace Steamworks
         k_EClientGameLoser,
     }
 
-    public struct AppId_t : IEquatable<AppId_t>
+    public struct AppId_t
     {
         public uint m_AppId;
 
@@ -29,14 +29,10 @@ namespace Steamworks
             m_AppId = value;
         }
 
-        public static explicit operator AppId_t(uint value) => new AppId_t(value);
-        public static explicit operator uint(AppId_t that) => that.m_AppId;
         public static bool operator ==(AppId_t x, AppId_t y) => x.m_AppId == y.m_AppId;
         public static bool operator !=(AppId_t x, AppId_t y) => !(x == y);
-        public bool Equals(AppId_t other) => m_AppId == other.m_AppId;
-        public override bool Equals(object other) => other is AppId_t id && Equals(id);
+        public override bool Equals(object other) => other is AppId_t id && this == id;
         public override int GetHashCode() => m_AppId.GetHashCode();
-        public override string ToString() => m_AppId.ToString();
     }
 
     public struct CGameID
@@ -50,7 +46,6 @@ namespace Steamworks
         }
 
         public static explicit operator ulong(CGameID that) => that.m_GameID;
-        public override string ToString() => m_GameID.ToString();
     }
 
     public struct UserStatsReceived_t
@@ -68,7 +63,6 @@ namespace Steamworks
     public struct UserAchievementStored_t
     {
         public ulong m_nGameID;
-        public bool m_bGroupAchievement;
         public string m_rgchAchievementName;
         public uint m_nCurProgress;
         public uint m_nMaxProgress;

@@ -88,7 +88,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1;
         public bool isPlaying { get; private set; }
         /// <summary>Stand-in only: the clip PlayOneShot played last.</summary>
         public AudioClip lastOneShot { get; private set; }

@@ -255,8 +255,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner) => coroutines.RemoveAll(c => c.owner == owner);
-
         /// <summary>Runs the coroutine to its next yield; false once it has finished.</summary>
         static bool Step(Coroutine co)
         {

@@ -42,7 +42,6 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         public PhysicMaterial material;
         public Vector3 center = Vector3.zero;
 
@@ -106,13 +105,10 @@ namespace UnityEngine
     {
         public Vector3 velocity, angularVelocity;
         public bool useGravity = true, isKinematic;
-        public float mass = 1;
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~4;
-
         static IEnumerable<RaycastHit> Hits(Ray ray, float maxDistance, int layerMask) =>
             EngineLoop.FindAll<Collider>()
                 .Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0)
@@ -121,8 +117,6 @@ namespace UnityEngine
                 .Select(h => new RaycastHit { collider = h.c, distance = h.t.Value, point = ray.GetPoint(h.t.Value) })
                 .OrderBy(h => h.distance);
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = Hits(ray, maxDistance, layerMask).FirstOrDefault();
@@ -134,7 +128,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
 
         /// <summary>The first active camera.</summary>
         public static Camera main => EngineLoop.FindAll<Camera>().FirstOrDefault(c => c.enabled);

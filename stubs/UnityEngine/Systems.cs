@@ -13,23 +13,16 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static int frameCount { get; private set; }
 
         internal static void Advance(float frame)
         {
-            unscaledDeltaTime = frame;
-            unscaledTime += frame;
             deltaTime = frame * timeScale;
             time += deltaTime;
-            frameCount++;
         }
 
         internal static void Restart()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0;
-            frameCount = 0;
+            time = deltaTime = 0;
         }
     }
 
@@ -136,7 +129,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => ints[key] = value;
         public static bool HasKey(string key) => ints.ContainsKey(key);
         public static void DeleteAll() => ints.Clear();
-        public static void Save() { }
     }
 
     public class TextAsset : Object
@@ -153,7 +145,6 @@ namespace UnityEngine
         public static void Register(string path, Object asset) => registered[path] = asset;
 
         public static Object Load(string path) => Load(path, typeof(Object));
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type type)
         {
             if (registered.TryGetValue(path, out Object asset) && type.IsInstanceOfType(asset)) return asset;
@@ -171,13 +162,7 @@ namespace UnityEngine
     {
         public static int ErrorCount;
         public static void Log(object message) => Console.Error.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
-        public static void LogError(object message)
-        {
-            ErrorCount++;
-            Console.Error.WriteLine("Error: " + message);
-        }
         public static void LogException(Exception exception)
         {
             ErrorCount++;
@@ -191,14 +176,13 @@ namespace UnityEngine
         int frames;
         public float progress { get; private set; }
         public bool isDone { get; private set; }
-        public bool allowSceneActivation = true;
 
         /// <summary>One frame of loading; true when the scene may open.</summary>
         internal bool Step()
         {
             frames++;
             progress = Mathf.Min(0.9f, 0.9f * frames / LoadFrames);
-            if (frames < LoadFrames || !allowSceneActivation) return false;
+            if (frames < LoadFrames) return false;
             progress = 1f;
             isDone = true;
             return true;
@@ -208,11 +192,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex { get; internal set; }
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(int sceneBuildIndex) => EngineLoop.RequestLoad(sceneBuildIndex, null);
@@ -222,6 +201,5 @@ namespace UnityEngine.SceneManagement
             EngineLoop.RequestLoad(sceneBuildIndex, op);
             return op;
         }
-        public static Scene GetActiveScene() => new Scene { buildIndex = EngineLoop.ActiveScene };
     }
 }

@@ -76,7 +76,6 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        public bool interactable = true;
         public virtual void Select() { }
     }
 
