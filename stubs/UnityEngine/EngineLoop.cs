@@ -291,7 +291,7 @@ namespace UnityEngine
     /// <summary>Instantiate's copy: the whole hierarchy, with each component's serialized fields.</summary>
     static class Cloner
     {
-        internal static T Instantiate<T>(T original, Transform parent, bool worldSpace, bool sync = true) where T : Object
+        internal static T Instantiate<T>(T original, Transform parent, bool sync = true) where T : Object
         {
             GameObject source = original is GameObject g ? g : ((Component)(object)original).gameObject;
             Dictionary<object, object> map = new Dictionary<object, object>();
@@ -301,7 +301,7 @@ namespace UnityEngine
             {
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, from.GetType(), map);
             }
-            if (parent != null) copy.transform.SetParent(parent, worldSpace);
+            if (parent != null) copy.transform.SetParent(parent, false);
             if (sync) EngineLoop.SyncTree(copy);
             return (T)map[original];
         }

@@ -22,17 +22,17 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => Cloner.Instantiate(original, null, false);
+        public static T Instantiate<T>(T original) where T : Object => Cloner.Instantiate(original, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            T clone = Cloner.Instantiate(original, null, false, false);
+            T clone = Cloner.Instantiate(original, null, false);
             Transform t = clone is GameObject g ? g.transform : ((Component)(object)clone).transform;
             t.position = position;
             t.rotation = rotation;
             EngineLoop.SyncTree(t.gameObject);
             return clone;
         }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Instantiate(original, parent, false);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Instantiate(original, parent);
 
         /// <summary>Takes effect at the end of the frame, as in Unity.</summary>
         public static void Destroy(Object obj)
