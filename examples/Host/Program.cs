@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.PostProcessing;
 using UnityEngine.UI;
 
 public static class Program
@@ -16,6 +17,7 @@ public static class Program
         if (args.Length > 1) Scenes.Difficulty = int.Parse(args[1]);
         Scenes.Register();
         EngineLoop.Load(scene);
+        EngineLoop.Frame();
         string line;
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
         {
@@ -140,6 +142,34 @@ public static class Commands
             string kind = item is Instrument ? "tool" : item is itemSpecial ? "hood" : "part";
             string state = item is itemSpecial hood ? (hood.isOpen ? "open" : "closed") : (item.isConnected ? "connected" : "loose") + (item.isCorrupted ? " damaged" : "");
             output.WriteLine($"  {kind} {item.name} @ {(item.myLastPlace ? item.myLastPlace.name : "-")}: {state}");
+            if (Auras(item) != "") output.WriteLine($"    auras {Auras(item)}");
+        }
+        foreach (ItemPlace place in UnityEngine.Object.FindObjectsOfType<ItemPlace>().Where(p => Auras(p) != ""))
+        {
+            output.WriteLine($"  place {place.name}: auras {Auras(place)}");
+        }
+        if (ItemPlacesController.Instance) output.WriteLine($"  pointer arrows {ItemPlacesController.Instance.pointers.Count}");
+        foreach (Camera camera in UnityEngine.Object.FindObjectsOfType<Camera>())
+        {
+            PostProcessingBehaviour post = camera.GetComponent<PostProcessingBehaviour>();
+            string effects = post && post.profile
+                ? $" | chromatic aberration {post.profile.chromaticAberration.settings.intensity:F2} | motion blur {(post.profile.motionBlur.enabled ? "on" : "off")}"
+                : "";
+            output.WriteLine($"  camera {camera.name} @ {camera.transform.position}{effects}");
+        }
+        foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>())
+        {
+            string sprite = image.sprite ? " | sprite " + image.sprite.name : "";
+            Vector2 offset = image.material.mainTextureOffset;
+            output.WriteLine($"  image {image.name}: fill {image.fillAmount:F2} | color {image.color}{sprite}{(offset != Vector2.zero ? " | offset " + offset : "")}");
+        }
+        foreach (InputField field in UnityEngine.Object.FindObjectsOfType<InputField>())
+        {
+            output.WriteLine($"  input {field.name}: {field.text}");
         }
     }
+
+    /// <summary>The item's live auras by type.</summary>
+    static string Auras(Item item) =>
+        string.Join(", ", item.myColorizators.Where(c => c && c.auraType != Colorizator.AuraType.thisAuraIsDying).Select(c => c.auraType));
 }

@@ -137,12 +137,16 @@ public static class Scenes
         for (int i = 0; i < 5; i++)
         {
             int n = i + 1;
-            rate.starsOn[i] = Obj("StarOn" + n, rate.transform, false);
-            rate.starsOff[i] = Obj("StarOff" + n, rate.transform);
+            rate.starsOn[i] = Add<Image>("StarOn" + n, rate.transform, false).gameObject;
+            rate.starsOff[i] = Add<Image>("StarOff" + n, rate.transform).gameObject;
             Button("Star" + n, rate.transform, () => rate.RateAsButton(n));
         }
+        Button("RateButton", canvas, () => rate.gameObject.SetActive(true));
+        Button("CloseRateButton", rate.transform, () => rate.gameObject.SetActive(false));
 
-        Add<BordersOffset>("Borders", canvas).mat = Mat("BordersMat");
+        Image borders = Add<Image>("Borders", canvas);
+        borders.material = Mat("BordersMat");
+        borders.gameObject.AddComponent<BordersOffset>().mat = borders.material;
         Image background = Add<Image>("ScrollBackground", canvas);
         background.material = Mat("ScrollMat");
         background.gameObject.AddComponent<ScrollUI>().speed = 0.1f;
@@ -356,8 +360,8 @@ public static class Scenes
             manager.buttonHelp = Obj("HelpButton", manager.tutorialPanel.transform);
             Button("NextButton", manager.tutorialPanel.transform, manager.BTN_Next);
             Transform view = Obj("TutorialView").transform;
-            view.position = new Vector3(-3, 6, -3);
-            view.LookAt(batteryPlace.transform);
+            view.position = new Vector3(-2, 8, -7);
+            view.LookAt(new Vector3(-2, 0, -1));
             manager.steps = new[]
             {
                 Step("Step1", manager.transform, "Open the hood.", view, hood, hoodOpen, null, null),
