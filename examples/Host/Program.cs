@@ -142,11 +142,13 @@ public static class Commands
             string kind = item is Instrument ? "tool" : item is itemSpecial ? "hood" : "part";
             string state = item is itemSpecial hood ? (hood.isOpen ? "open" : "closed") : (item.isConnected ? "connected" : "loose") + (item.isCorrupted ? " damaged" : "");
             output.WriteLine($"  {kind} {item.name} @ {(item.myLastPlace ? item.myLastPlace.name : "-")}: {state}");
-            if (Auras(item) != "") output.WriteLine($"    auras {Auras(item)}");
+            string auras = Auras(item);
+            if (auras != "") output.WriteLine($"    auras {auras}");
         }
-        foreach (ItemPlace place in UnityEngine.Object.FindObjectsOfType<ItemPlace>().Where(p => Auras(p) != ""))
+        foreach (ItemPlace place in UnityEngine.Object.FindObjectsOfType<ItemPlace>())
         {
-            output.WriteLine($"  place {place.name}: auras {Auras(place)}");
+            string auras = Auras(place);
+            if (auras != "") output.WriteLine($"  place {place.name}: auras {auras}");
         }
         if (ItemPlacesController.Instance) output.WriteLine($"  pointer arrows {ItemPlacesController.Instance.pointers.Count}");
         foreach (Camera camera in UnityEngine.Object.FindObjectsOfType<Camera>())
