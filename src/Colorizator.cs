@@ -69,7 +69,10 @@ public class Colorizator : MonoBehaviour
             Debug.Log("Something wrong!");
         }
 
-        Destroy(this.gameObject);
+        // The aura's clone is the object parented to myParent; a child renderer's aura takes it along.
+        Transform clone = transform;
+        while (clone.parent != myParent.transform) clone = clone.parent;
+        Destroy(clone.gameObject);
     }
 
     // Update is called once per frame

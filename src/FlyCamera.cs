@@ -51,10 +51,11 @@ public class FlyCamera : MonoBehaviour
             gameObject.GetComponent<CapsuleCollider>().radius = 1;
             gameObject.GetComponent<CapsuleCollider>().height = 1.68f;
             gameObject.GetComponent<CapsuleCollider>().material = myMaterial;
-            rb = gameObject.AddComponent<Rigidbody>();
-            // Without gravity the camera hovers and moves only by the velocity set in MoveUpdate.
-            rb.useGravity = false;
         }
+        // Without a collider the camera flies through everything; it still moves by its rigidbody.
+        rb = gameObject.AddComponent<Rigidbody>();
+        // Without gravity the camera hovers and moves only by the velocity set in MoveUpdate.
+        rb.useGravity = false;
 
     }
 

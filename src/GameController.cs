@@ -231,11 +231,12 @@ public partial class GameController : MonoBehaviour
 
     /// <summary>
     /// Returns true if any blocking place currently holds an item, and highlights each such
-    /// blocker. Needs myLastPlace and its blockedBy to be set.
+    /// blocker. A part with no slot has no blockers.
     /// </summary>
     bool HighLightBlockers(Item item)
     {
         bool b = false;
+        if (item.myLastPlace == null) return b;
         ConsoleController.Instance.AddText(item, item.myLastPlace.blockedBy);
         for (int i = 0; i < item.myLastPlace.blockedBy.Length; i++)
         {
@@ -352,7 +353,7 @@ public partial class GameController : MonoBehaviour
 
         // HighLightBlockers comes last, so blockers are only highlighted once every other
         // condition holds.
-        if (instrumentInHands && closestItem && !hoodTaped && closestItem.myLastPlace.placeType == ItemPlace.PlaceType.insideCar && closestItem.instrumentType == itemInHands.instrumentType && !HighLightBlockers(closestItem))
+        if (instrumentInHands && closestItem && !hoodTaped && closestItem.myLastPlace && closestItem.myLastPlace.placeType == ItemPlace.PlaceType.insideCar && closestItem.instrumentType == itemInHands.instrumentType && !HighLightBlockers(closestItem))
         {
             isWorkingWithInstrument = true;
             WorkingWithInstrument.Instance.StartWorking((Instrument)itemInHands, closestItem.isConnected);
@@ -360,14 +361,14 @@ public partial class GameController : MonoBehaviour
         else
         {
             // A wrong tool still gets dropped after the warning.
-            if(instrumentInHands && closestItem && !hoodTaped && closestItem.myLastPlace.placeType == ItemPlace.PlaceType.insideCar && closestItem.instrumentType != itemInHands.instrumentType)
+            if(instrumentInHands && closestItem && !hoodTaped && closestItem.myLastPlace && closestItem.myLastPlace.placeType == ItemPlace.PlaceType.insideCar && closestItem.instrumentType != itemInHands.instrumentType)
             {
                 wrongInstrumentWarning.SetActive(true);
             }
 
             // The old slot is cleared before the new one is assigned, so a part is never recorded
-            // in two slots.
-            itemInHands.myLastPlace.item = null;
+            // in two slots. A part with no slot has none to clear.
+            if (itemInHands.myLastPlace) itemInHands.myLastPlace.item = null;
             // GetMouseButton is also true on the pick-up frame, so ManageItemInHands has already
             // set this.
             itemInHands.myLastPlace = ItemPlacesController.Instance.whereItemWillBeDropped;

@@ -79,4 +79,16 @@ public class DriveTests : GameTest
         Do("hold E", "wait 0.5", "release E");
         Assert.InRange(fly.position.y - start.y, 45, 55);
     }
+
+    [Fact]
+    public void AFlyCameraThatDoesNotCollideStillLooksAndFlies()
+    {
+        EngineLoop.Load(2);
+        GameObject.Find("FlyCamera").GetComponent<FlyCamera>().isColliding = false;
+        Transform fly = GameObject.Find("FlyCamera").transform;
+        Do("down 1", "axis Mouse X 1", "wait 0.1", "up 1", "axis Mouse X 0", "axis Vertical 1", "wait 0.5");
+        Assert.Null(fly.GetComponent<CapsuleCollider>());
+        Assert.NotEqual(0, fly.eulerAngles.y);
+        Assert.InRange(Vector3.Dot(fly.position - new Vector3(0, 5, -10), fly.forward), 40, 60);
+    }
 }

@@ -48,6 +48,27 @@ public class GarageRuleTests : GarageTest
         Assert.True(Has("Battery", Colorizator.AuraType.detailConnected));
     }
 
+    [Fact]
+    public void APartWithNoSlotGlowsTakesAToolAndIsCarriedAndAChildMeshAuraGoesWhole()
+    {
+        Garage(0);
+        Open();
+        Item spare = Object.Instantiate(Get<Item>("Radiator"), new Vector3(-5.5f, 0.6f, -1), Quaternion.identity);
+        spare.name = "Spare";
+        Object.Destroy(spare.GetComponent<MeshRenderer>());
+        new GameObject("SpareMesh").AddComponent<MeshRenderer>().transform.SetParent(spare.transform);
+        int items = Object.FindObjectsOfType<Item>().Length;
+        Do("point Spare", "down", "up");
+        Assert.True(Has("Spare", Colorizator.AuraType.detailConnected));
+        Do("wait 3");
+        Assert.Equal(items, Object.FindObjectsOfType<Item>().Length);
+        spare.isConnected = false;
+        Do("point Drill", "down", "point Spare", "wait 0.5", "up", "wait 3");
+        Assert.Same(Get<Item>("Drill"), Get<ItemPlace>("DrillPlace").item);
+        Drag("Spare", "TableRadiator");
+        Assert.Same(spare, Get<ItemPlace>("TableRadiator").item);
+    }
+
     [Theory]
     [InlineData(1, 3, "", "", 0, "Parts replaced: 0/1 0 -50 0 -50 0")]
     [InlineData(1, 3, "Battery", "", 100, "Parts replaced: 0/1 0 -50 -25 -75 25")]
