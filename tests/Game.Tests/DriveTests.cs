@@ -84,8 +84,8 @@ public class DriveTests : GameTest
     public void AFlyCameraThatDoesNotCollideStillLooksAndFlies()
     {
         EngineLoop.Load(2);
-        GameObject.Find("FlyCamera").GetComponent<FlyCamera>().isColliding = false;
         Transform fly = GameObject.Find("FlyCamera").transform;
+        fly.GetComponent<FlyCamera>().isColliding = false;
         Do("down 1", "axis Mouse X 1", "wait 0.1", "up 1", "axis Mouse X 0", "axis Vertical 1", "wait 0.5");
         Assert.Null(fly.GetComponent<CapsuleCollider>());
         Assert.NotEqual(0, fly.eulerAngles.y);
