@@ -37,7 +37,8 @@ public class Colorizator : MonoBehaviour
             // Every animated type starts transparent and fades in from there.
             rend.material.color = AllColors.Instance.transpar;
         }
-        transform.localScale = Vector3.one;
+        // The clone's root keeps the 1.5% enlargement on its part; a child renderer takes its clone's size.
+        transform.localScale = transform.parent == myParent.transform ? Vector3.one * 1.015f : Vector3.one;
     }
 
     /// <summary>

@@ -31,8 +31,8 @@ public class FlyCamera : MonoBehaviour
         postProcessing.profile.motionBlur = temp;
 
 
-        // Pitch is kept negated, matching the -rotationY written back in RotationUpdate.
-        rotationY = -transform.localEulerAngles.x;
+        // Pitch is kept negated, matching the -rotationY written back in RotationUpdate; 350 reads as -10.
+        rotationY = -Mathf.DeltaAngle(0, transform.localEulerAngles.x);
 
 
         if (isColliding)
