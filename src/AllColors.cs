@@ -56,7 +56,7 @@ public class AllColors : MonoBehaviour
                 {
                     // Clones the whole item, children included, placed and rotated like
                     // auraPosition.
-                    GameObject go = (GameObject)Instantiate(item.gameObject,auraPosition.transform.position, auraPosition.transform.rotation);
+                    GameObject go = Instantiate(item.gameObject,auraPosition.transform.position, auraPosition.transform.rotation);
                     // 1.5% larger so the overlay sits just outside the part's own surface.
                     go.transform.localScale *= 1.015f;
 

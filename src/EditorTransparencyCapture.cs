@@ -13,6 +13,6 @@ public class EditorTransparencyCapture : MonoBehaviour
             return;
         }
 
-        GameObject go = Instantiate(Resources.Load("TransparentCaptureHelper")) as GameObject;
+        Instantiate(Resources.Load("TransparentCaptureHelper"));
     }
 }

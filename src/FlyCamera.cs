@@ -72,7 +72,7 @@ public class FlyCamera : MonoBehaviour
     void RotationUpdate()
     {
         // Mouse look
-        isRotating = Input.GetMouseButton(1) ? true : false; // When hold right mouse button
+        isRotating = Input.GetMouseButton(1); // When hold right mouse button
         if (isRotating)
         {
             CursorController.Instance.ChangeCursor(CursorController.CursorType.View);
