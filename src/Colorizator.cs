@@ -94,7 +94,7 @@ public class Colorizator : MonoBehaviour
             {
                 // PingPong runs 0..2..0 over 4 s and Lerp clamps above 1: full colour holds about
                 // 2 s, then dips to the midpoint at dt 4 and climbs back.
-                rend.material.color = Color.Lerp(transpar, targetColor, Mathf.PingPong((Time.time - bornTimer) * 1, 2));
+                rend.material.color = Color.Lerp(transpar, targetColor, Mathf.PingPong(Time.time - bornTimer, 2));
             }
         }
 
@@ -108,7 +108,7 @@ public class Colorizator : MonoBehaviour
         if (paintType == PaintType.glowingOnce)
         {
             // Reaches full colour at 1 s and is removed just after.
-            rend.material.color = Color.Lerp(AllColors.Instance.transpar, targetColor, Mathf.PingPong((Time.time - bornTimer) * 1, 2));
+            rend.material.color = Color.Lerp(AllColors.Instance.transpar, targetColor, Mathf.PingPong(Time.time - bornTimer, 2));
             if(Time.time-bornTimer > 1)
             {
                 Remove();

@@ -18,7 +18,7 @@ public class DeveloperConsole : MonoBehaviour
     {
         // Only the first console survives. A copy brought in by a later scene destroys itself
         // before it can mark its parent persistent.
-        if (FindObjectsOfType<DeveloperConsole>().ToList().Count > 1)
+        if (FindObjectsOfType<DeveloperConsole>().Length > 1)
         {
             Destroy(gameObject);
             return;

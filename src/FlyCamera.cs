@@ -26,9 +26,7 @@ public class FlyCamera : MonoBehaviour
         PostProcessingBehaviour postProcessing = GetComponent < PostProcessingBehaviour>();
 
         // The profile is a shared asset, so this affects every camera that uses it.
-        MotionBlurModel temp = postProcessing.profile.motionBlur;
-        temp.enabled = false;
-        postProcessing.profile.motionBlur = temp;
+        postProcessing.profile.motionBlur.enabled = false;
 
 
         // Pitch is kept negated, matching the -rotationY written back in RotationUpdate; 350 reads as -10.

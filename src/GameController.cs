@@ -189,8 +189,7 @@ public partial class GameController : MonoBehaviour
 
             if (closestItem == itemInHands)
             {
-                RaycastHit[] hits;
-                hits = Physics.RaycastAll(ray, 10000, detailsOnly | raycastPlaneOnly);
+                RaycastHit[] hits = Physics.RaycastAll(ray, 10000, detailsOnly | raycastPlaneOnly);
 
                 float distTemp = 0f;
                 for (int i = 0; i < hits.Length; i++)

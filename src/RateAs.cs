@@ -30,8 +30,7 @@ public class RateAs : MonoBehaviour {
     }
     string GetEmail()
     {
-        string returnemail = string.Empty;
-        returnemail = Application.companyName;
+        string returnemail = Application.companyName;
 
         // Lowercasing and trimming lets the company name match regardless of case or surrounding
         // spaces.

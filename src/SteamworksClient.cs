@@ -98,7 +98,6 @@ public class SteamworksClient : MonoBehaviour {
 
 		m_bRequestedStats = false;
 		m_bStatsValid = false;
-        var lang = SteamApps.GetCurrentGameLanguage();
         SteamDebug.Log("USERNAME : " + SteamFriends.GetPersonaName());
 		SteamDebug.Log("Game ID : " + m_GameID.m_GameID);
 		SteamDebug.Log("Installed? : " + (SteamApps.BIsAppInstalled(new AppId_t(876140)) ? "YES" : "NO"));

@@ -48,9 +48,7 @@ public class TimerManager : MonoBehaviour
         if (timerInt != timerIntTemp)
         {
             timerInt = timerIntTemp;
-            int timeInSeconds = timerInt;
-            string time = string.Format("{0:00}:{1:00}", (timeInSeconds / 60) % 60, timeInSeconds % 60);
-            timerText.text = time;
+            timerText.text = string.Format("{0:00}:{1:00}", (timerInt / 60) % 60, timerInt % 60);
             
         }
 
