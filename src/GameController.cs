@@ -23,7 +23,7 @@ public partial class GameController : MonoBehaviour
     public Transform planeForItemsInHands;
     Item itemInHands;
     bool instrumentInHands;
-    bool hoodTaped;
+    bool hoodTapped;
     Item itemUnderInstrument;
     float adsCooldown = 150;
 
@@ -104,7 +104,7 @@ public partial class GameController : MonoBehaviour
             // Clicks that land on UI are ignored, so pressing a button never also grabs a part.
             if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
             {
-                // FindGrabbed must come first because it sets closestItem and hoodTaped for
+                // FindGrabbed must come first because it sets closestItem and hoodTapped for
                 // PickUpItem.
                 FindGrabbed();
 
@@ -208,13 +208,13 @@ public partial class GameController : MonoBehaviour
                 }
             }
 
-            hoodTaped = closestItem == hood;
+            hoodTapped = closestItem == hood;
 
             // While the hood is closed, parts whose slot is inside the car can't be selected. The
             // hood itself and parts with no slot still can.
             if (!hood.isOpen)
             {
-                if (!hoodTaped)
+                if (!hoodTapped)
                 {
                     if (closestItem != null && closestItem.myLastPlace != null)
                     {
@@ -256,7 +256,7 @@ public partial class GameController : MonoBehaviour
             // Exact type match, so a subclass of Instrument would not count as a tool.
             instrumentInHands = closestItem.GetType() == typeof(Instrument);
             // Tapping the hood toggles it instead of picking it up.
-            if (hoodTaped)
+            if (hoodTapped)
             {
                 ((itemSpecial)closestItem).Tap();
             }
@@ -268,10 +268,7 @@ public partial class GameController : MonoBehaviour
                 {
                     if (closestItem.isConnected)
                     {
-                        if (closestItem.isConnected)
-                        {
-                            AllColors.Instance.CreateNewAura(closestItem, Colorizator.AuraType.detailConnected);
-                        }
+                        AllColors.Instance.CreateNewAura(closestItem, Colorizator.AuraType.detailConnected);
                     }
                     else
                     {
@@ -352,7 +349,7 @@ public partial class GameController : MonoBehaviour
 
         // HighLightBlockers comes last, so blockers are only highlighted once every other
         // condition holds.
-        if (instrumentInHands && closestItem && !hoodTaped && closestItem.myLastPlace && closestItem.myLastPlace.placeType == ItemPlace.PlaceType.insideCar && closestItem.instrumentType == itemInHands.instrumentType && !HighLightBlockers(closestItem))
+        if (instrumentInHands && closestItem && !hoodTapped && closestItem.myLastPlace && closestItem.myLastPlace.placeType == ItemPlace.PlaceType.insideCar && closestItem.instrumentType == itemInHands.instrumentType && !HighLightBlockers(closestItem))
         {
             isWorkingWithInstrument = true;
             WorkingWithInstrument.Instance.StartWorking((Instrument)itemInHands, closestItem.isConnected);
@@ -360,7 +357,7 @@ public partial class GameController : MonoBehaviour
         else
         {
             // A wrong tool still gets dropped after the warning.
-            if(instrumentInHands && closestItem && !hoodTaped && closestItem.myLastPlace && closestItem.myLastPlace.placeType == ItemPlace.PlaceType.insideCar && closestItem.instrumentType != itemInHands.instrumentType)
+            if(instrumentInHands && closestItem && !hoodTapped && closestItem.myLastPlace && closestItem.myLastPlace.placeType == ItemPlace.PlaceType.insideCar && closestItem.instrumentType != itemInHands.instrumentType)
             {
                 wrongInstrumentWarning.SetActive(true);
             }

@@ -74,8 +74,8 @@ public class ItemPlace : Item {
         if (item != null)
         {
             // The label gets " ERROR" when the occupying part has instrument type _NONE.
-            string nameer = item.instrumentType == InstrumentType._NONE ? " ERROR" : string.Empty;
-            drawString(item.itemId.ToString() + nameer, transform.position, Color.white);
+            string errorMark = item.instrumentType == InstrumentType._NONE ? " ERROR" : string.Empty;
+            drawString(item.itemId.ToString() + errorMark, transform.position, Color.white);
         }
     }
 

@@ -34,8 +34,8 @@ public class RateAs : MonoBehaviour {
 
         // Lowercasing and trimming lets the company name match regardless of case or surrounding
         // spaces.
-        string namee = returnemail.ToLower().Trim();
-        switch (namee)
+        string company = returnemail.ToLower().Trim();
+        switch (company)
         {
                 // An unlisted company name yields an empty address.
                 default: returnemail = string.Empty; break;
