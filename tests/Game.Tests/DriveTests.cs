@@ -6,7 +6,7 @@ using Xunit;
 public class DriveTests : GameTest
 {
     [Fact]
-    public void D1_ShowsTheSavedCarAndPausesGoesToMenuOrQuits()
+    public void ShowsTheSavedCarAndPausesGoesToMenuOrQuits()
     {
         Do("pref CarId 1");
         Load(2);
@@ -35,7 +35,7 @@ public class DriveTests : GameTest
     }
 
     [Fact]
-    public void D2_FieldOfViewAndAberrationFollowTheSpeed()
+    public void FieldOfViewAndAberrationFollowTheSpeed()
     {
         Load(2);
         Camera cam = Camera.main;
@@ -49,7 +49,7 @@ public class DriveTests : GameTest
     }
 
     [Fact]
-    public void D3_SlidersColourTheDashboard()
+    public void SlidersColourTheDashboard()
     {
         Load(2);
         Do("call SliderR set_value 0.2", "call SliderG set_value 0.5", "call SliderB set_value 0.8");
@@ -58,7 +58,7 @@ public class DriveTests : GameTest
     }
 
     [Fact]
-    public void D4_FlyCameraLooksFliesAndSlides()
+    public void FlyCameraLooksFliesAndSlides()
     {
         Load(2);
         Transform fly = GameObject.Find("FlyCamera").transform;

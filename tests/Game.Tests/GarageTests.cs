@@ -27,7 +27,7 @@ public abstract class GarageTest : GameTest
 public class GarageTests : GarageTest
 {
     [Fact]
-    public void G1_HoverNamesThePartAndShowsTheClickCursor()
+    public void HoverNamesThePartAndShowsTheClickCursor()
     {
         Load(1);
         Do("point Radiator");
@@ -39,7 +39,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G2_ALoosePartIsTakenCarriedAndDroppedOnTheNearestPlace()
+    public void ALoosePartIsTakenCarriedAndDroppedOnTheNearestPlace()
     {
         Garage(0);
         Open();
@@ -62,7 +62,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G3_ConnectedPartsOnlyGlowAndBlockedOnesNameTheirBlockers()
+    public void ConnectedPartsOnlyGlowAndBlockedOnesNameTheirBlockers()
     {
         Garage(0);
         Do("point Hood", "down", "up", "point Radiator", "down", "up");
@@ -75,7 +75,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G4_TheRightToolFlipsThePartAndAWrongOneWarns()
+    public void TheRightToolFlipsThePartAndAWrongOneWarns()
     {
         Garage(0);
         Open();
@@ -99,7 +99,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G5_TheHoodTurnsOpenAndClosingItAsksToFinish()
+    public void TheHoodTurnsOpenAndClosingItAsksToFinish()
     {
         Garage(0);
         itemSpecial hood = Get<itemSpecial>("Hood");
@@ -114,7 +114,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G6_DifficultyBreaksThatManyPartsWithReplacementsAndSetsTheTimer()
+    public void DifficultyBreaksThatManyPartsWithReplacementsAndSetsTheTimer()
     {
         const int difficulty = 3;
         Garage(difficulty);
@@ -131,7 +131,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G7_ADamagedPartInTheTrashIsDestroyedAndItsPlaceFreed()
+    public void ADamagedPartInTheTrashIsDestroyedAndItsPlaceFreed()
     {
         Garage(1);
         Open();
@@ -145,7 +145,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G8_TheTimerCountsDownAndRunsOutIntoTheWinPanel()
+    public void TheTimerCountsDownAndRunsOutIntoTheWinPanel()
     {
         Garage(1);
         Do("wait 10");
@@ -156,7 +156,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G9_FinishingARepairedCarPaysItsTotal()
+    public void FinishingARepairedCarPaysItsTotal()
     {
         Do("pref money 50");
         Garage(1);
@@ -172,7 +172,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G10_PauseStopsTimeAndTheButtonsResumeRestartOrQuit()
+    public void PauseStopsTimeAndTheButtonsResumeRestartOrQuit()
     {
         Garage(1);
         Do("key Escape");
@@ -192,7 +192,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G11_TheSavedCarIdPicksTheCarHereAndInTheDrive()
+    public void TheSavedCarIdPicksTheCarHereAndInTheDrive()
     {
         Do("pref CarId 1");
         Garage(0);
@@ -202,7 +202,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G12_ToolsTakeTheirSavedLevels()
+    public void ToolsTakeTheirSavedLevels()
     {
         Do("pref DrillId 1", "pref HammerId 1");
         Garage(0);
@@ -217,7 +217,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G13_TheCameraPansAtTheEdgesZoomsAndMovesBetweenItsLimits()
+    public void TheCameraPansAtTheEdgesZoomsAndMovesBetweenItsLimits()
     {
         Garage(0);
         CameraMovement cam = Get<CameraMovement>("MainCamera");
@@ -236,7 +236,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G14_AurasGlowFadeAndKeepOneOfAType()
+    public void AurasGlowFadeAndKeepOneOfAType()
     {
         Garage(1);
         Open();
@@ -255,7 +255,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G15_TheDetailsLineFollowsItsPlace()
+    public void TheDetailsLineFollowsItsPlace()
     {
         Garage(1);
         Open();
@@ -268,7 +268,7 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void G16_TheItemsControllerListsEveryItemAndClearsThem()
+    public void TheItemsControllerListsEveryItemAndClearsThem()
     {
         Garage(1);
         Assert.Equal(Object.FindObjectsOfType<Item>().OrderBy(i => i.name), Get<ItemsController>("ItemsController").items.OrderBy(i => i.name));

@@ -12,7 +12,7 @@ public class MenuTests : GameTest
     static void Send(string command) => Do("call ConsoleInput onEndEdit " + command);
 
     [Fact]
-    public void M1_ConsoleCommandsAndOneConsoleAcrossScenes()
+    public void ConsoleCommandsAndOneConsoleAcrossScenes()
     {
         Load(0);
         Do("key BackQuote");
@@ -49,7 +49,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M2_LoadDriveShowsTheBarFollowingTheLoadThenOpensDrive()
+    public void LoadDriveShowsTheBarFollowingTheLoadThenOpensDrive()
     {
         Load(0);
         Do("call DriveButton onClick");
@@ -65,7 +65,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M3_StarNLightsTheFirstNStarsAndClosingClearsThem()
+    public void StarNLightsTheFirstNStarsAndClosingClearsThem()
     {
         Load(0);
         RateAs rate = Get<RateAs>("RatePanel");
@@ -78,7 +78,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M5_BackgroundsScrollAndTheWorldIsPutIn()
+    public void BackgroundsScrollAndTheWorldIsPutIn()
     {
         Load(0);
         Do("wait 1");
@@ -109,7 +109,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M4_TextsTakeTheSteamLanguage() => WithLanguage("russian", null, "en_US.UTF-8", () =>
+    public void TextsTakeTheSteamLanguage() => WithLanguage("russian", null, "en_US.UTF-8", () =>
     {
         Load(0);
         Assert.Equal("Играть", Get<Text>("PlayText").text);

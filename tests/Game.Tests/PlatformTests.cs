@@ -26,7 +26,7 @@ public class PlatformTests : GameTest, IDisposable
     int Count(string text) => Regex.Matches(log.ToString(), Regex.Escape(text)).Count;
 
     [Fact]
-    public void P1_FlaggedAchievementsUnlockOnceAndAreStored()
+    public void FlaggedAchievementsUnlockOnceAndAreStored()
     {
         Load(0);
         Do("wait 0.1");
@@ -80,7 +80,7 @@ public class PlatformTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void P2_ControlUnitFeedsItsSubscribersUntilPaused()
+    public void ControlUnitFeedsItsSubscribersUntilPaused()
     {
         Load(1);
         ControlUnit unit = ControlUnit.Instance;
@@ -108,7 +108,7 @@ public class PlatformTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void P3_ScreenshotWritesCaptureInPlayModeAndOnlyHintsOutside()
+    public void ScreenshotWritesCaptureInPlayModeAndOnlyHintsOutside()
     {
         File.Delete("capture.png");
         try

@@ -12,7 +12,7 @@ public class TutorialTests : GameTest
         Do("point " + what, "down", "point " + to, "wait " + hold, "up", "mouse 640 360", "wait 4");
 
     [Fact]
-    public void T1_StepsCompleteInTurnAndTheLastOpensTheWinPanel()
+    public void StepsCompleteInTurnAndTheLastOpensTheWinPanel()
     {
         Load(3);
         Assert.Equal("Tutorial #1", Task);
